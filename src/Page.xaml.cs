@@ -251,9 +251,8 @@ namespace SyvaLio
                         {
                             imagemedia = new ClipsControl();
 
-                            // m_ClipJPG must be non-null here, because a Clip element with fewer
-                            // than three attributes would make Trim throw. The catch below then
-                            // stops adding any of the remaining thumbnails.
+                            // m_ClipJPG starts empty, so a Clip element without a thumbnail
+                            // attribute gets the placeholder image.
                             if (i.m_ClipJPG.Trim() == string.Empty || i.m_ClipJPG.Trim() == null)
                             {                                
                                 BitmapImage StreamBitmap = new BitmapImage(new Uri("VideoThumnailnotavailable.png", UriKind.RelativeOrAbsolute));

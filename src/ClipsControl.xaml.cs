@@ -1,0 +1,12 @@
+namespace SyvaLio
+{
+    using System.Windows.Controls;
+
+    public partial class ClipsControl : UserControl
+    {
+        public ClipsControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
