@@ -26,9 +26,11 @@ namespace System.Windows.Threading
             Interlocked.Increment(ref pending);
         }
 
+        // Wakes a Run that waits for the operation, even when its reply was taken before this.
         public override void OperationCompleted()
         {
             Interlocked.Decrement(ref pending);
+            queue.Add(() => { });
         }
 
         // The plug-in's part: runs what is queued, waiting for downloads and service replies still
