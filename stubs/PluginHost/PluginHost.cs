@@ -58,9 +58,9 @@ namespace SyvaLio
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             MediaElement media = Page.mediaPlayer;
-            switch (words.FirstOrDefault() + " " + words.ElementAtOrDefault(1))
+            switch (words.FirstOrDefault())
             {
-                case var a when a.StartsWith("click "):
+                case "click":
                     if (Find(words[1]) is Button button)
                     {
                         button.RaiseClick();
@@ -70,31 +70,31 @@ namespace SyvaLio
                         Find(words[1]).RaiseMouseLeftButton();
                     }
                     break;
-                case var a when a.StartsWith("enter "):
+                case "enter":
                     Find(words[1]).RaiseMouseEnter();
                     break;
-                case var a when a.StartsWith("leave "):
+                case "leave":
                     Find(words[1]).RaiseMouseLeave();
                     break;
-                case var a when a.StartsWith("slide "):
+                case "slide":
                     ((Slider)Find(words[1])).Value = double.Parse(words[2], CultureInfo.InvariantCulture);
                     break;
-                case "media opened":
+                case "media" when words[1] == "opened":
                     media.ReportOpened(TimeSpan.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
-                case "media buffering":
+                case "media" when words[1] == "buffering":
                     media.ReportBuffering(double.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
-                case "media ended":
+                case "media" when words[1] == "ended":
                     media.ReportEnded();
                     break;
-                case "media failed":
+                case "media" when words[1] == "failed":
                     media.ReportFailed();
                     break;
-                case "escape ":
+                case "escape":
                     Application.Current.Host.Content.IsFullScreen = false;
                     break;
-                case "show ":
+                case "show":
                     break;
                 default:
                     output?.WriteLine("? " + line);
@@ -116,8 +116,8 @@ namespace SyvaLio
                 line += e.Opacity != 1 ? " opacity=" + e.Opacity : "";
                 line += double.IsNaN(e.Width) ? "" : " size=" + e.Width + "x" + e.Height;
                 line += e.GetValue(Canvas.LeftProperty) != null ? " at=" + e.GetValue(Canvas.LeftProperty) + "," + e.GetValue(Canvas.TopProperty) : "";
-                var storyboards = e.Resources.Concat(VisualTreeHelper.GetChildrenCount(e) > 0 && e is Button ? ((FrameworkElement)VisualTreeHelper.GetChild(e, 0)).Resources : new ResourceDictionary());
-                line += string.Concat(storyboards.Where(r => r.Value is Storyboard).Select(r => " " + r.Key + "=" + ((Storyboard)r.Value).GetCurrentState()));
+                ResourceDictionary resources = e is Button && VisualTreeHelper.GetChildrenCount(e) > 0 ? ((FrameworkElement)VisualTreeHelper.GetChild(e, 0)).Resources : e.Resources;
+                line += string.Concat(resources.Where(r => r.Value is Storyboard).Select(r => " " + r.Key + "=" + ((Storyboard)r.Value).GetCurrentState()));
                 line += e switch
                 {
                     TextBlock t => " text=\"" + t.Text + "\"",
