@@ -22,6 +22,7 @@ namespace SyvaLio.Tests
             WebApplication service = LicenceService.Build(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" }, TextWriter.Synchronized(Log));
             service.Start();
             Environment.SetEnvironmentVariable("HTTP_PROXY", service.Urls.First());
+            Environment.SetEnvironmentVariable("http_proxy", service.Urls.First());
         }
 
         public static PluginHost Start(string initParams = "", params string[] actions)
