@@ -20,6 +20,7 @@ namespace SyvaLio
     {
         private readonly App app = new App();
 
+        // Starts the page; the dispatcher has not run yet, so no download or reply is in.
         public PluginHost(string initParams, string pageAddress)
         {
             HtmlPage.Document.DocumentUri = new Uri(pageAddress);
@@ -30,7 +31,6 @@ namespace SyvaLio
             {
                 element.RaiseLoaded();
             }
-            Dispatcher.Run();
         }
 
         public Page Page
@@ -41,6 +41,7 @@ namespace SyvaLio
         public static void Main(string[] args)
         {
             var host = new PluginHost(args.Length > 0 ? args[0] : "", args.Length > 1 ? args[1] : "http://localhost:8080/clips/player.html");
+            Dispatcher.Run();
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -61,13 +62,14 @@ namespace SyvaLio
             switch (words.FirstOrDefault())
             {
                 case "click":
-                    if (Find(words[1]) is Button button)
+                    FrameworkElement target = Find(words[1]);
+                    if (target is Button button)
                     {
                         button.RaiseClick();
                     }
                     else
                     {
-                        Find(words[1]).RaiseMouseLeftButton();
+                        target.RaiseMouseLeftButton();
                     }
                     break;
                 case "enter":

@@ -86,6 +86,7 @@ namespace System.Windows
             foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
             {
                 string name = attribute.Name.LocalName;
+                EventInfo info = type.GetEvent(name);
                 if (attribute.Name == X + "Name")
                 {
                     names[attribute.Value] = target;
@@ -101,9 +102,8 @@ namespace System.Windows
                     var property = (DependencyProperty)typeof(Application).Assembly.GetExportedTypes().Single(t => t.Name == parts[0]).GetField(parts[1] + "Property").GetValue(null);
                     ((DependencyObject)target).SetValue(property, double.Parse(attribute.Value, CultureInfo.InvariantCulture));
                 }
-                else if (type.GetEvent(name) != null)
+                else if (info != null)
                 {
-                    EventInfo info = type.GetEvent(name);
                     MethodInfo handler = component.GetType().GetMethod(attribute.Value, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                     info.AddEventHandler(target, Delegate.CreateDelegate(info.EventHandlerType, component, handler));
                 }

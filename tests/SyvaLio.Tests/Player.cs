@@ -3,10 +3,9 @@
 namespace SyvaLio.Tests
 {
     using System;
-    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using System.Windows.Browser;
+    using System.Windows.Threading;
     using Microsoft.AspNetCore.Builder;
     using Microsoft.Extensions.Hosting;
 
@@ -27,7 +26,8 @@ namespace SyvaLio.Tests
 
         public static PluginHost Start(string initParams = "", params string[] actions)
         {
-            var host = new PluginHost(initParams, PageAddress);
+            PluginHost host = Load(initParams);
+            Dispatcher.Run();
             foreach (string action in actions)
             {
                 host.Do(action);
@@ -36,14 +36,9 @@ namespace SyvaLio.Tests
         }
 
         // The plug-in's start with the dispatcher not run yet: no download or reply is in.
-        public static Page Load(Dictionary<string, string> initParams)
+        public static PluginHost Load(string initParams)
         {
-            HtmlPage.Document.DocumentUri = new Uri(PageAddress);
-            var app = new App();
-            app.Host.Source = new Uri(AppContext.BaseDirectory);
-            app.RaiseStartup(initParams);
-            ((Page)app.RootVisual).RaiseLoaded();
-            return (Page)app.RootVisual;
+            return new PluginHost(initParams, PageAddress);
         }
 
         // A clip of MapClips.xml opened and played; the licence reply (0) is already in.

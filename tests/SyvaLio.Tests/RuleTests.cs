@@ -1,7 +1,6 @@
 namespace SyvaLio.Tests
 {
     using System;
-    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Windows;
@@ -55,7 +54,7 @@ namespace SyvaLio.Tests
         [Fact]
         public void LicenceReplyAfterTheMediaOpenedStopsIt()
         {
-            Page page = Player.Load(new Dictionary<string, string> { ["videosource"] = "../videos/intro.wmv" });
+            Page page = Player.Load("videosource=../videos/intro.wmv").Page;
             page.mediaPlayer.ReportOpened(TimeSpan.FromMinutes(2));
             Assert.Equal(MediaElementState.Playing, page.mediaPlayer.CurrentState);
             Dispatcher.Run();
