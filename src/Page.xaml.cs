@@ -38,6 +38,7 @@ namespace SyvaLio
         private TimeSpan _duration; // contains totaldutation of the duration of the media
         private bool _timeRemaining = false; // indicates whether to show time as elapsed or remaining           
         private bool mediaEnd = false;
+        private bool _timerSetsSlider = false; // set while the timer moves the slider to the position
         private StructureVideo myVideo = null;
         private MediaElement media = null;
         private System.Windows.Controls.Image Imagemedia = null;
@@ -123,12 +124,11 @@ namespace SyvaLio
                     try
                     {                      
                         mediaPlayer.Stop();
-                        if (_iniParamVideoname.Contains(".."))
+                        if (_iniParamVideoname.StartsWith(".."))
                         {
-                            // Every ".." in the string is replaced, not only a leading one, so the
-                            // path becomes absolute and new Uri below can accept it without a
-                            // base.
-                            _iniParamVideoname =  _iniParamVideoname.Replace("..", GetDomainName());                                                     
+                            // A leading ".." is replaced by the page's address, so the path
+                            // becomes absolute and new Uri below can accept it without a base.
+                            _iniParamVideoname =  GetDomainName() + _iniParamVideoname.Substring(2);
                         }                         
                         mediaPlayer.Source = new Uri(_iniParamVideoname); 
 
@@ -260,7 +260,7 @@ namespace SyvaLio
                             }
                             else
                             {                                
-                                BitmapImage StreamBitmap = new BitmapImage(new Uri((i.m_ClipJPG).Replace("..", GetDomainName()), UriKind.RelativeOrAbsolute));
+                                BitmapImage StreamBitmap = new BitmapImage(new Uri(i.m_ClipJPG.StartsWith("..") ? GetDomainName() + i.m_ClipJPG.Substring(2) : i.m_ClipJPG, UriKind.RelativeOrAbsolute));
                                  imagemedia.centerImgBrush.ImageSource = StreamBitmap;
                             }
                           
@@ -343,7 +343,7 @@ namespace SyvaLio
                                 // should not happen.
                                 if (im.Name == "img_" + i.m_ClipNo)
                                 {
-                                    mediaPlayer.Source = new Uri(i.m_ClipLocation.Replace("..", GetDomainName()));
+                                    mediaPlayer.Source = new Uri(i.m_ClipLocation.StartsWith("..") ? GetDomainName() + i.m_ClipLocation.Substring(2) : i.m_ClipLocation);
                                     mediaPlayer.Play();                                     
                                 }                           
                         }
@@ -426,10 +426,13 @@ namespace SyvaLio
 
                                 }
 
-                                // Moves the reader onto the element's content. The info text is
-                                // only taken when the very first child node is text; otherwise the
-                                // clip gets the default info string.
-                                reader.Read();
+                                // Moves the reader onto the element's content; a self-closing Clip
+                                // has none, so the reader stays on it. The info text is only taken
+                                // when the very first child node is text; otherwise the clip gets
+                                // the default info string.
+                                reader.MoveToElement();
+                                if (!reader.IsEmptyElement)
+                                    reader.Read();
                                 if (reader.NodeType == XmlNodeType.Text)
                                 {
                                     info = reader.Value;
@@ -788,7 +791,9 @@ namespace SyvaLio
                 SetCurrentTime();
                 if (this._duration.TotalSeconds > 0)
                 {
+                    _timerSetsSlider = true;
                     sliderTimeline.Value = mediaPlayer.Position.TotalSeconds / _duration.TotalSeconds;
+                    _timerSetsSlider = false;
                 }
 
             }
@@ -851,11 +856,11 @@ namespace SyvaLio
         {
             // update media position 
             double cvalue = mediaPlayer.Position.TotalSeconds / _duration.TotalSeconds;
-            if (e.NewValue != cvalue)
+            if (!_timerSetsSlider && e.NewValue != cvalue)
             {
                 // The slider runs from 0 to 1 as a fraction of the clip, so a value of 0.25 on a
-                // 200 second clip seeks to 50 seconds. The inequality test above keeps the timer's
-                // own updates from causing a seek back to the same spot.
+                // 200 second clip seeks to 50 seconds. The timer's own updates cause no seek: the
+                // playing media has moved on since the timer read its position.
                 mediaPlayer.Position = TimeSpan.FromSeconds(_duration.TotalSeconds * e.NewValue);
             }
         }
@@ -1082,11 +1087,15 @@ namespace SyvaLio
                         Pause_sb.Stop();
                     }
                 }
-                // plays is never read again.
-                string plays = Play_sb.GetCurrentState().ToString().ToLower();
-                if (Play_sb.GetCurrentState().ToString().ToLower() == "active" || Play_sb.GetCurrentState().ToString().ToLower() == "filling")
+                // Play_sb is only set once MediaOpened has found the storyboard.
+                if (Play_sb != null)
                 {
-                    Play_sb.Stop();
+                    // plays is never read again.
+                    string plays = Play_sb.GetCurrentState().ToString().ToLower();
+                    if (Play_sb.GetCurrentState().ToString().ToLower() == "active" || Play_sb.GetCurrentState().ToString().ToLower() == "filling")
+                    {
+                        Play_sb.Stop();
+                    }
                 }
                 // Stop is marked as an end, so clicking the time display afterwards restarts
                 // playback.

@@ -212,7 +212,7 @@ namespace SyvaLio.Tests
         [Fact]
         public void MediaFailureShowsTheError()
         {
-            PluginHost host = Player.Start("videosource=../videos/missing.wmv", "media failed");
+            PluginHost host = Player.Start("videosource=../videos/missing.wmv", "media failed", "click StopButton");
             Assert.Equal("VIDEO NOT FOUND OR FAILED:http://games.example:8080/videos/missing.wmv", host.Page.VideoExceptionsText.Text);
         }
 
