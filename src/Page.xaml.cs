@@ -124,12 +124,9 @@ namespace SyvaLio
                     try
                     {                      
                         mediaPlayer.Stop();
-                        if (_iniParamVideoname.StartsWith(".."))
-                        {
-                            // A leading ".." is replaced by the page's address, so the path
-                            // becomes absolute and new Uri below can accept it without a base.
-                            _iniParamVideoname =  GetDomainName() + _iniParamVideoname.Substring(2);
-                        }                         
+                        // A leading ".." becomes the page's address, so new Uri below can
+                        // accept the path without a base.
+                        _iniParamVideoname = WithDomainName(_iniParamVideoname);
                         mediaPlayer.Source = new Uri(_iniParamVideoname); 
 
                         if (_iniParamVideoInfo != string.Empty && _iniParamVideoInfo != null)  
@@ -224,6 +221,12 @@ namespace SyvaLio
             return domainpath;
         }
 
+        // A leading ".." in a path stands for the page's http://host:port.
+        private string WithDomainName(string path)
+        {
+            return path.StartsWith("..") ? GetDomainName() + path.Substring(2) : path;
+        }
+
 
         private void Page_Updated(object sender, EventArgs e)
         {
@@ -260,7 +263,7 @@ namespace SyvaLio
                             }
                             else
                             {                                
-                                BitmapImage StreamBitmap = new BitmapImage(new Uri(i.m_ClipJPG.StartsWith("..") ? GetDomainName() + i.m_ClipJPG.Substring(2) : i.m_ClipJPG, UriKind.RelativeOrAbsolute));
+                                BitmapImage StreamBitmap = new BitmapImage(new Uri(WithDomainName(i.m_ClipJPG), UriKind.RelativeOrAbsolute));
                                  imagemedia.centerImgBrush.ImageSource = StreamBitmap;
                             }
                           
@@ -343,7 +346,7 @@ namespace SyvaLio
                                 // should not happen.
                                 if (im.Name == "img_" + i.m_ClipNo)
                                 {
-                                    mediaPlayer.Source = new Uri(i.m_ClipLocation.StartsWith("..") ? GetDomainName() + i.m_ClipLocation.Substring(2) : i.m_ClipLocation);
+                                    mediaPlayer.Source = new Uri(WithDomainName(i.m_ClipLocation));
                                     mediaPlayer.Play();                                     
                                 }                           
                         }
