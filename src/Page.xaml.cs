@@ -211,14 +211,12 @@ namespace SyvaLio
         {
             string path = System.Windows.Browser.HtmlPage.Document.DocumentUri.AbsolutePath;
             path = path.Substring(0, path.LastIndexOf("/") + 1);
-            string absolutePath = "http://" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Host + ":" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Port + path;
-            return absolutePath;
+            return "http://" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Host + ":" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Port + path;
         }
 
         private string GetDomainName()
         {
-            string domainpath = "http://" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Host + ":" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Port;
-            return domainpath;
+            return "http://" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Host + ":" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Port;
         }
 
         // A leading ".." in a path stands for the page's http://host:port.
@@ -258,13 +256,11 @@ namespace SyvaLio
                             // attribute gets the placeholder image.
                             if (i.m_ClipJPG.Trim() == string.Empty || i.m_ClipJPG.Trim() == null)
                             {                                
-                                BitmapImage StreamBitmap = new BitmapImage(new Uri("VideoThumnailnotavailable.png", UriKind.RelativeOrAbsolute));
-                                imagemedia.centerImgBrush.ImageSource = StreamBitmap; 
+                                imagemedia.centerImgBrush.ImageSource = new BitmapImage(new Uri("VideoThumnailnotavailable.png", UriKind.RelativeOrAbsolute));
                             }
                             else
                             {                                
-                                BitmapImage StreamBitmap = new BitmapImage(new Uri(WithDomainName(i.m_ClipJPG), UriKind.RelativeOrAbsolute));
-                                 imagemedia.centerImgBrush.ImageSource = StreamBitmap;
+                                imagemedia.centerImgBrush.ImageSource = new BitmapImage(new Uri(WithDomainName(i.m_ClipJPG), UriKind.RelativeOrAbsolute));
                             }
                           
                             imagemedia.MouseLeftButtonDown += new MouseButtonEventHandler(Imagemedia_MouseLeftButtonDown);
@@ -375,11 +371,9 @@ namespace SyvaLio
                     tvFocusedArea.Header = "Clips";
                     tv.Items.Add(tvFocusedArea);
 
-                    StringReader stringReader = new StringReader(e.Result);
-                    XmlReader reader = XmlReader.Create(stringReader);
+                    XmlReader reader = XmlReader.Create(new StringReader(e.Result));
                     string name = string.Empty; //First Element
                     string secArea = string.Empty;
-                    string logo = string.Empty;
                     string info = string.Empty;
                     int i = 0;
                     while (reader.Read())
@@ -419,12 +413,10 @@ namespace SyvaLio
                                 // a different field.
                                 if (reader.MoveToNextAttribute())
                                 {
-                                    logo = reader.Value;
                                     myVideo.m_ClipLocation = reader.Value;
                                 }
                                 if (reader.MoveToNextAttribute())
                                 {
-                                    logo = reader.Value;
                                     myVideo.m_ClipJPG = reader.Value;
 
                                 }
@@ -674,15 +666,12 @@ namespace SyvaLio
                     // The Play_GoGreen storyboard lives in the resources of the button template's
                     // root Grid. It can only be found once the template has been applied, which
                     // means after the button has been laid out.
-                    int childnumber = VisualTreeHelper.GetChildrenCount(PlayButton);
-
-                    if (childnumber > 0)
+                    if (VisualTreeHelper.GetChildrenCount(PlayButton) > 0)
                     {
                         Grid g_temp = VisualTreeHelper.GetChild(PlayButton, 0) as Grid;
                         if (g_temp != null)
                         {
-                            ResourceDictionary r_test = g_temp.Resources;
-                            if (r_test.Contains("Play_GoGreen"))
+                            if (g_temp.Resources.Contains("Play_GoGreen"))
                             {
                                 Play_sb = g_temp.Resources["Play_GoGreen"] as Storyboard;
                                 Play_sb.Begin();
@@ -852,14 +841,11 @@ namespace SyvaLio
         #endregion
         private void VolumeBar_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            double X = e.GetPosition(null).X;
-            double Y = e.GetPosition(null).Y;
         }
         void sliderTimeline_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // update media position 
-            double cvalue = mediaPlayer.Position.TotalSeconds / _duration.TotalSeconds;
-            if (!_timerSetsSlider && e.NewValue != cvalue)
+            if (!_timerSetsSlider && e.NewValue != mediaPlayer.Position.TotalSeconds / _duration.TotalSeconds)
             {
                 // The slider runs from 0 to 1 as a fraction of the clip, so a value of 0.25 on a
                 // 200 second clip seeks to 50 seconds. The timer's own updates cause no seek: the
@@ -901,14 +887,12 @@ namespace SyvaLio
                 }
             }
             BuffringCount.Text = "";
-            FontFamily buff = new FontFamily("Arial");
             BuffringCount.FontSize = 12;
-            BuffringCount.FontFamily = buff;
-            double buffering = mediaPlayer.BufferingProgress;
+            BuffringCount.FontFamily = new FontFamily("Arial");
             // BufferingProgress runs from 0 to 1; a value of 0.456 is shown as "46%".
             // Convert.ToInt32 rounds to the nearest number, and a value exactly halfway rounds to
             // the even one.
-            BuffringCount.Text = Convert.ToInt32(buffering * 100).ToString() + "%";
+            BuffringCount.Text = Convert.ToInt32(mediaPlayer.BufferingProgress * 100).ToString() + "%";
 
         }
         #endregion
@@ -1007,7 +991,7 @@ namespace SyvaLio
                         // already returns to the start.
                         if (sliderTimeline.Value == 1.0)
                         {
-                            mediaPlayer.Position = new TimeSpan(0, 0, 0);
+                            mediaPlayer.Position = TimeSpan.Zero;
                         }
                     }
                     
@@ -1093,8 +1077,6 @@ namespace SyvaLio
                 // Play_sb is only set once MediaOpened has found the storyboard.
                 if (Play_sb != null)
                 {
-                    // plays is never read again.
-                    string plays = Play_sb.GetCurrentState().ToString().ToLower();
                     if (Play_sb.GetCurrentState().ToString().ToLower() == "active" || Play_sb.GetCurrentState().ToString().ToLower() == "filling")
                     {
                         Play_sb.Stop();
@@ -1160,8 +1142,7 @@ namespace SyvaLio
                     // second is dropped. The TimeSpan constructor carries the overflow, so 0:01:55
                     // plus 10 gives 0:02:05. This only runs while the clip is playing; paused or
                     // stopped clips do not skip forward.
-                    TimeSpan nt = new TimeSpan(t.Hours, t.Minutes, (t.Seconds + 10));
-                    mediaPlayer.Position = nt;
+                    mediaPlayer.Position = new TimeSpan(t.Hours, t.Minutes, t.Seconds + 10);
                     
                 }
             }
@@ -1176,14 +1157,13 @@ namespace SyvaLio
                 // 0:00:55. Below zero the result is negative and the check below clamps it to the
                 // start.
                 TimeSpan nt = new TimeSpan(t.Hours, t.Minutes, (t.Seconds - 10));
-                TimeSpan limit = new TimeSpan(0, 0, 00);
-                if (nt > limit)
+                if (nt > TimeSpan.Zero)
                 {
                     mediaPlayer.Position = nt;                   
                 }
                 else
                 {
-                    mediaPlayer.Position = new TimeSpan(0, 0, 0);
+                    mediaPlayer.Position = TimeSpan.Zero;
                 }
             }
         }
