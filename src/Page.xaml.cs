@@ -190,11 +190,11 @@ namespace SyvaLio
         {
             BasicHttpBinding bind = new BasicHttpBinding();
             EndpointAddress endpoint = new EndpointAddress("http://www.player-services.example/websrv/CheckValidPlayer.asmx");
-            CheckValidPlayerSoapClient c1 = new CheckValidPlayerSoapClient(bind, endpoint);
-            c1.CheckValidCompleted += new EventHandler<SyvaLio.ServiceReference1.CheckValidCompletedEventArgs>(asmx_CheckValidCompleted);
+            CheckValidPlayerSoapClient client = new CheckValidPlayerSoapClient(bind, endpoint);
+            client.CheckValidCompleted += new EventHandler<SyvaLio.ServiceReference1.CheckValidCompletedEventArgs>(asmx_CheckValidCompleted);
             String path = GetAppPath();
 
-            c1.CheckValidAsync(path, _Comcode);
+            client.CheckValidAsync(path, _Comcode);
             
            
         }
@@ -248,27 +248,27 @@ namespace SyvaLio
                     {
                         ClipsControl imagemedia;
 
-                        foreach (StructureVideo i in this.S_Videos)
+                        foreach (StructureVideo clip in this.S_Videos)
                         {
                             imagemedia = new ClipsControl();
 
                             // m_ClipJPG starts empty, so a Clip element without a thumbnail
                             // attribute gets the placeholder image.
-                            if (i.m_ClipJPG.Trim() == string.Empty || i.m_ClipJPG.Trim() == null)
+                            if (clip.m_ClipJPG.Trim() == string.Empty || clip.m_ClipJPG.Trim() == null)
                             {                                
                                 imagemedia.centerImgBrush.ImageSource = new BitmapImage(new Uri("VideoThumnailnotavailable.png", UriKind.RelativeOrAbsolute));
                             }
                             else
                             {                                
-                                imagemedia.centerImgBrush.ImageSource = new BitmapImage(new Uri(WithDomainName(i.m_ClipJPG), UriKind.RelativeOrAbsolute));
+                                imagemedia.centerImgBrush.ImageSource = new BitmapImage(new Uri(WithDomainName(clip.m_ClipJPG), UriKind.RelativeOrAbsolute));
                             }
                           
                             imagemedia.MouseLeftButtonDown += new MouseButtonEventHandler(Imagemedia_MouseLeftButtonDown);
-                            imagemedia.MouseEnter += new MouseEventHandler(imh_MouseEnter);
-                            imagemedia.MouseLeave += new MouseEventHandler(imh_MouseLeave);
+                            imagemedia.MouseEnter += new MouseEventHandler(Imagemedia_MouseEnter);
+                            imagemedia.MouseLeave += new MouseEventHandler(Imagemedia_MouseLeave);
                             imagemedia.Cursor = Cursors.Hand;
-                            imagemedia.Name = "img_" +  i.m_ClipNo;
-                            imagemedia.textBlock.Text = i.m_ClipName;
+                            imagemedia.Name = "img_" +  clip.m_ClipNo;
+                            imagemedia.textBlock.Text = clip.m_ClipName;
                             DemoList.Children.Add(imagemedia);
                         }
                     }
@@ -280,7 +280,7 @@ namespace SyvaLio
             }    
         }
 
-        private void imh_MouseLeave(object sender, MouseEventArgs e)
+        private void Imagemedia_MouseLeave(object sender, MouseEventArgs e)
         {
             ClipsControl im = (ClipsControl)sender;
             im.MovieFade.Opacity = 0.3;
@@ -290,7 +290,7 @@ namespace SyvaLio
 
         }
 
-        private void imh_MouseEnter(object sender, MouseEventArgs e)
+        private void Imagemedia_MouseEnter(object sender, MouseEventArgs e)
         {
             ClipsControl im = (ClipsControl)sender;
             im.MovieFade.Opacity = 0;
@@ -335,14 +335,14 @@ namespace SyvaLio
                     if (S_Videos.Count > 0)
                     {
 
-                        foreach (StructureVideo i in this.S_Videos)
+                        foreach (StructureVideo clip in this.S_Videos)
                         {                                                       
                                 // Does not stop at the first match, so if two clips share a number
                                 // the last one wins. Because of how numbers are given out, that
                                 // should not happen.
-                                if (im.Name == "img_" + i.m_ClipNo)
+                                if (im.Name == "img_" + clip.m_ClipNo)
                                 {
-                                    mediaPlayer.Source = new Uri(WithDomainName(i.m_ClipLocation));
+                                    mediaPlayer.Source = new Uri(WithDomainName(clip.m_ClipLocation));
                                     mediaPlayer.Play();                                     
                                 }                           
                         }
@@ -364,12 +364,12 @@ namespace SyvaLio
                 bool addMe = false;
                 if (e.Error == null)
                 {
-                    TreeViewItem tvAreaSelector = null;
+                    TreeViewItem tvArea = null;
                     tv = new TreeView();
 
-                    TreeViewItem tvFocusedArea = new TreeViewItem();
-                    tvFocusedArea.Header = "Clips";
-                    tv.Items.Add(tvFocusedArea);
+                    TreeViewItem tvClips = new TreeViewItem();
+                    tvClips.Header = "Clips";
+                    tv.Items.Add(tvClips);
 
                     XmlReader reader = XmlReader.Create(new StringReader(e.Result));
                     string name = string.Empty; //First Element
@@ -385,9 +385,9 @@ namespace SyvaLio
                                 if (reader.MoveToFirstAttribute())
                                 {
                                     secArea = reader.Value;
-                                    tvAreaSelector = new TreeViewItem();
-                                    tvAreaSelector.Header = secArea;
-                                    tvFocusedArea.Items.Add(tvAreaSelector);
+                                    tvArea = new TreeViewItem();
+                                    tvArea.Header = secArea;
+                                    tvClips.Items.Add(tvArea);
 
                                 }
 
@@ -437,14 +437,14 @@ namespace SyvaLio
                                     // and B (x)".
                                     myVideo.m_ClipInfo = reader.Value.Replace("&", "and").Replace("<", "(").Replace(">",")") ;
 
-                                    TreeViewItem tv_subArea = new TreeViewItem();
-                                    tv_subArea.Header = name;
-                                    tv_subArea.Tag = info;
+                                    TreeViewItem tvClip = new TreeViewItem();
+                                    tvClip.Header = name;
+                                    tvClip.Tag = info;
 
                                     // A clip that appears before any Area element is still added
                                     // to S_Videos, but gets no node in the tree.
-                                    if (null != tvAreaSelector)
-                                        tvAreaSelector.Items.Add(tv_subArea);
+                                    if (null != tvArea)
+                                        tvArea.Items.Add(tvClip);
                                 }
                                 else
                                     myVideo.m_ClipInfo = "No Info Available.";
@@ -775,7 +775,7 @@ namespace SyvaLio
         }
         #endregion
 
-        #region dependentTimer_Tick
+        #region _playTimer_Tick
         private void _playTimer_Tick(object sender, EventArgs e)
         {
             try
@@ -950,11 +950,11 @@ namespace SyvaLio
                             if (S_Videos.Count > 0)
                             {
 
-                                foreach (StructureVideo i in this.S_Videos)
+                                foreach (StructureVideo clip in this.S_Videos)
                                 {
-                                    if (VideoNo == "img_" + i.m_ClipNo.ToString())
+                                    if (VideoNo == "img_" + clip.m_ClipNo.ToString())
                                     {
-                                        VideoInfoText.Text = i.m_ClipInfo;
+                                        VideoInfoText.Text = clip.m_ClipInfo;
                                     }
                                 }
                             }
@@ -1233,11 +1233,11 @@ namespace SyvaLio
                             if (S_Videos.Count > 0)
                             {
 
-                                foreach (StructureVideo i in this.S_Videos)
+                                foreach (StructureVideo clip in this.S_Videos)
                                 {
-                                    if (VideoNo == "img_" + i.m_ClipNo.ToString())
+                                    if (VideoNo == "img_" + clip.m_ClipNo.ToString())
                                     {
-                                        VideoInfoText.Text = i.m_ClipInfo;
+                                        VideoInfoText.Text = clip.m_ClipInfo;
                                     }
                                 }
                             }
