@@ -211,7 +211,7 @@ namespace SyvaLio
         {
             string path = System.Windows.Browser.HtmlPage.Document.DocumentUri.AbsolutePath;
             path = path.Substring(0, path.LastIndexOf("/") + 1);
-            return "http://" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Host + ":" + System.Windows.Browser.HtmlPage.Document.DocumentUri.Port + path;
+            return GetDomainName() + path;
         }
 
         private string GetDomainName()
